@@ -80,10 +80,8 @@ public class maincontrolgame : MonoBehaviour {
                 if (music.name != gMusic[id_music].name)
                 {
                     Destroy(music);
-                    // The replacement instance keeps Unity's "(Clone)" name. The next call
-                    // therefore never matches by name and destroys and re-creates the music, even
-                    // for the same track.
                     music = (GameObject)Instantiate(gMusic[id_music]);
+                    music.name = gMusic[id_music].name;
                 }
             }
             else

@@ -879,7 +879,7 @@ public class match3 : MonoBehaviour
             }
         }
         // The defeated enemy is replaced by the "next" cat, a new next cat is drawn and its life
-        // is rerolled. When the kill counter is already at zero, the level is won (StateGame 1).
+        // is rerolled. When the kill counter reaches zero, the level is won (StateGame 1).
         if (enableObstartdDroped)
         {
             foreach (Transform t in goArray)
@@ -904,7 +904,7 @@ public class match3 : MonoBehaviour
                 cats_kill_num--;
                 set_kill_cats();
             }
-            else
+            if (cats_kill_num == 0)
             {
 
                 StateGame = 1;
@@ -1064,7 +1064,7 @@ public class match3 : MonoBehaviour
                 float radian = radiusX2Ball * 0.1f;
                 float x = 0;
                 float y = 0;
-                if (x1 != 0 && y1 != 0)
+                if (x1 != 0 || y1 != 0)
                 {
                     t.position = Vector3.MoveTowards(t.position, vSetGetVector3(x1, y1, t.position.z), 3 * Time.deltaTime);
                     x = Mathf.Abs(t.transform.position.x - x1);

@@ -7,6 +7,7 @@ namespace UnityEngine
     {
         internal static List<GameObject> objects = new List<GameObject>();
         internal static List<Component> components = new List<Component>();
+        internal static List<Collider2D> colliders = new List<Collider2D>();
         internal static List<(Object obj, float time)> destroys = new List<(Object, float)>();
         internal static List<string> sounds = new List<string>();
         internal static float now;
@@ -16,20 +17,30 @@ namespace UnityEngine
         {
             objects.Clear();
             components.Clear();
+            colliders.Clear();
             destroys.Clear();
             sounds.Clear();
             now = 0;
             Input.button = Input.down = Input.up = false;
         }
 
-        internal static void Register(Component c) { components.Add(c); }
+        internal static void Register(Component c)
+        {
+            components.Add(c);
+            if (c is Collider2D col) colliders.Add(col);
+        }
 
+        static IEnumerable<T> Live<T>(List<T> list) where T : Component
+        {
+            foreach (T c in list)
+                if (!c.destroyed && c.gameObject.activeInHierarchy) yield return c;
+        }
         static IEnumerable<T> Live<T>() where T : Component
         {
             foreach (Component c in components)
                 if (c is T t && !c.destroyed && c.gameObject.activeInHierarchy) yield return t;
         }
-        internal static IEnumerable<Collider2D> Colliders() { return Live<Collider2D>(); }
+        internal static IEnumerable<Collider2D> Colliders() { return Live(colliders); }
         internal static IEnumerable<Rigidbody2D> Bodies() { return Live<Rigidbody2D>(); }
 
         /// Every live object, in creation order.
@@ -85,6 +96,7 @@ namespace UnityEngine
             {
                 c.destroyed = true;
                 components.Remove(c);
+                if (c is Collider2D col) colliders.Remove(col);
             }
             foreach (Transform t in go.transform.children) Kill(t.gameObject);
         }

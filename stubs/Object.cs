@@ -191,9 +191,12 @@ namespace UnityEngine
             return m;
         }
 
+        static Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
+
         void Call(string method)
         {
-            MethodInfo m = GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            if (!methods.TryGetValue((GetType(), method), out MethodInfo m))
+                methods[(GetType(), method)] = m = GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             if (m != null) m.Invoke(this, null);
         }
         internal void CallAwake() { if (!awoken) { awoken = true; Call("Awake"); } }

@@ -63,9 +63,9 @@ namespace UnityEngine
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
         {
             RaycastHit2D hit = new RaycastHit2D();
-            foreach (Collider2D c in Engine.Colliders())
-                if (c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0 && c.Holds(origin)
-                    && (!hit.collider || c.transform.position.z < hit.collider.transform.position.z))
+            foreach (Collider2D c in Engine.colliders)
+                if (c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0 && c.Holds(origin) && !c.destroyed
+                    && c.gameObject.activeInHierarchy && (!hit.collider || c.transform.position.z < hit.collider.transform.position.z))
                     hit.collider = c;
             return hit;
         }
