@@ -86,7 +86,7 @@ namespace UnityEngine
             foreach (Rigidbody2D b in bodies)
             {
                 double a = b.GetComponent<SliderJoint2D>().angle * Math.PI / 180;
-                Vector2 d = new Vector2((float)Math.Cos(a), (float)Math.Sin(a));
+                Vector2 d = new Vector2((float)Math.Round(Math.Cos(a), 6), (float)Math.Round(Math.Sin(a), 6));
                 if (d.y > 0) d = new Vector2(-d.x, -d.y);
                 b.speed += gravity * Math.Abs(d.y) * dt;
                 float want = b.speed * dt, go = want;

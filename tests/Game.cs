@@ -69,7 +69,12 @@ static class Game
 
     public static bool Shown(string screen) { return Find(screen) != null; }
 
-    public static int Count(GameObject zone) { return zone.GetComponentsInChildren<Transform>().Length - 1; }
+    public static int Count(GameObject zone)
+    {
+        int n = 0;
+        foreach (Transform t in zone.transform) n++;
+        return n;
+    }
 
     /// Runs until no tile moves or is being removed for a while.
     public static void Settle()
