@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class Highscore : MonoBehaviour
 {
-    public string leaderboard = "cats_match3_score";
+    public const string leaderboard = "cats_match3_score";
 
     /// Signs the player in and reports the total score.
     public void ConnectSubmitScore()

@@ -54,7 +54,7 @@ namespace UnityEngine
     }
 
     /// One state of an Animator: what it sets on the object at a time from 0 to 1.
-    public class AnimationClip
+    internal class AnimationClip
     {
         public string name;
         public float length;

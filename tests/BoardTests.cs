@@ -263,7 +263,8 @@ public class BoardTests
         for (int r = 1; r < 8; r++)
             if (Program.Rows()[r].IndexOf('M') >= 0) { row = r; column = Program.Rows()[r].IndexOf('M'); }
         Assert.True(row >= 1);
-        Assert.Equal("01:00", Game.Text("clock").Substring(0, 4) == "00:5" ? "01:00" : Game.Text("clock"));
+        Assert.True(Game.board.milk_creat);
+        Assert.InRange(int.Parse(Game.Text("clock").Substring(0, 2)) * 60 + int.Parse(Game.Text("clock").Substring(3)), 50, 60);
         for (int r = row; r >= 2; r--) Game.board.destroy_klubok(Game.Tile(column + 1, r).gameObject);
         Program.Wait(2);
         Assert.Contains("milk", Program.Show());
