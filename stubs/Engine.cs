@@ -30,17 +30,11 @@ namespace UnityEngine
             if (c is Collider2D col) colliders.Add(col);
         }
 
-        static IEnumerable<T> Live<T>(List<T> list) where T : Component
-        {
-            foreach (T c in list)
-                if (!c.destroyed && c.gameObject.activeInHierarchy) yield return c;
-        }
         static IEnumerable<T> Live<T>() where T : Component
         {
             foreach (Component c in components)
                 if (c is T t && !c.destroyed && c.gameObject.activeInHierarchy) yield return t;
         }
-        internal static IEnumerable<Collider2D> Colliders() { return Live(colliders); }
         internal static IEnumerable<Rigidbody2D> Bodies() { return Live<Rigidbody2D>(); }
 
         /// Every live object, in creation order.

@@ -81,8 +81,8 @@ namespace UnityEngine
             }
             bodies.Sort((a, b) => a.transform.position.y.CompareTo(b.transform.position.y));
             var solids = new List<Collider2D>();
-            foreach (Collider2D c in Engine.Colliders())
-                if (c.enabled && !c.isTrigger) solids.Add(c);
+            foreach (Collider2D c in Engine.colliders)
+                if (c.enabled && !c.isTrigger && !c.destroyed && c.gameObject.activeInHierarchy) solids.Add(c);
             foreach (Rigidbody2D b in bodies)
             {
                 double a = b.GetComponent<SliderJoint2D>().angle * Math.PI / 180;

@@ -145,7 +145,7 @@ public class BoardTests
         for (int i = 0; i < 200 && Global.cat_life == 2; i++) Program.Wait(1);
         Assert.Equal(1, Global.cat_life);
         Assert.Equal(0, Game.board.StateGame);
-        Assert.InRange(int.Parse(Game.Text("clock").Substring(0, 2)) * 60 + int.Parse(Game.Text("clock").Substring(3)), Global.cat_life_enemey * 4 - 1, Global.cat_life_enemey * 4);
+        Assert.InRange(Game.Seconds(), Global.cat_life_enemey * 4 - 1, Global.cat_life_enemey * 4);
         for (int i = 0; i < 200 && !Game.Shown("defeat"); i++) Program.Wait(1);
         Assert.True(Game.Shown("defeat"));
     }
@@ -264,7 +264,7 @@ public class BoardTests
             if (Program.Rows()[r].IndexOf('M') >= 0) { row = r; column = Program.Rows()[r].IndexOf('M'); }
         Assert.True(row >= 1);
         Assert.True(Game.board.milk_creat);
-        Assert.InRange(int.Parse(Game.Text("clock").Substring(0, 2)) * 60 + int.Parse(Game.Text("clock").Substring(3)), 50, 60);
+        Assert.InRange(Game.Seconds(), 50, 60);
         for (int r = row; r >= 2; r--) Game.board.destroy_klubok(Game.Tile(column + 1, r).gameObject);
         Program.Wait(2);
         Assert.Contains("milk", Program.Show());

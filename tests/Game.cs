@@ -67,6 +67,13 @@ static class Game
         return go == null ? null : go.GetComponent<TextMeshPro>().text;
     }
 
+    /// The clock's mm:ss in seconds.
+    public static int Seconds()
+    {
+        string clock = Text("clock");
+        return int.Parse(clock.Substring(0, 2)) * 60 + int.Parse(clock.Substring(3));
+    }
+
     public static bool Shown(string screen) { return Find(screen) != null; }
 
     public static int Count(GameObject zone)

@@ -139,10 +139,11 @@ public class ScreenTests
         }
     }
 
-    static void Defeat()
+    static void Defeat(params int[] items)
     {
         Game.Start();
-        Game.PlayLevel1();
+        Game.PlayLevel1(false, items);
+        Global.cat_life = 1;
         Game.board.StateGame = 2;
         Program.Wait(0.5f);
     }
@@ -150,11 +151,7 @@ public class ScreenTests
     [Fact]
     public void Job14_DefeatResetsLivesAndPowerUpsThenShop()
     {
-        Game.Start();
-        Game.PlayLevel1(false, 1, 2, 3, 4);
-        Global.cat_life = 1;
-        Game.board.StateGame = 2;
-        Program.Wait(0.5f);
+        Defeat(1, 2, 3, 4);
         string screen = Program.Show();
         Assert.StartsWith("screens: board, defeat\nmusic: music-defeat\n", screen);
         Assert.Contains("defeat-title: Defeat", screen);
