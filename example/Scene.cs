@@ -103,6 +103,13 @@ public static class Scene
         return Pic(name, prefabs, 0, 0, 0);
     }
 
+    /// A piece on the tile layer: the hint reads a cat from it, so it carries one whose only
+    /// frame is its own sprite.
+    static GameObject Piece(string name)
+    {
+        return Cat(name, prefabs, 0, 0, 0, new Sprite[] { new Sprite(name) });
+    }
+
     /// Column and row (from 1, as `show` numbers them) of a board position.
     public static Vector3 Cell(int column, int row)
     {
@@ -267,7 +274,7 @@ public static class Scene
         m.goObject[1] = Pic("mode", board, -1, 8, 0);
         m.goObject[2] = Cat("next-cat", board, 3.5f, 6, 0, Frames("A"));
         m.goObject[3] = Animated(Cat("simon", board, -3, 6.5f, 0, Frames("simon")));
-        m.goObject[4] = Animated(Cat("enemy", board, 2, 6.5f, 0, Frames("A")));
+        m.goObject[4] = Animated(Cat("enemy", board, 2, 6.5f, -20, Frames("A")));
         m.goObject[5] = Animated(Pic("hero-life", board, -3, 5.5f, 0));
         m.goObject[6] = Animated(Pic("enemy-life", board, 2, 5.5f, 0));
         Text("textheathero", m.goObject[5], -3, 5.5f, 0);
@@ -285,13 +292,13 @@ public static class Scene
             }
         m.goObject[11] = Pic("starbar", board, 0, 7.5f, 0);
         m.goObject[12] = Prefab("piece-yarn");
-        m.goObject[13] = Body(Prefab("piece-dynamite"), 8);
+        m.goObject[13] = Body(Piece("piece-dynamite"), 8);
         m.goObject[13].tag = "item";
         m.goObject[14] = Prefab("piece-dynamite-flying");
         m.goObject[15] = Prefab("piece-star");
         m.goObject[18] = Pic("milk-panel", board, 2, 6.5f, 0);
         m.goObject[18].SetActive(false);
-        m.goObject[19] = Body(Prefab("piece-milk"), 8);
+        m.goObject[19] = Body(Piece("piece-milk"), 8);
         m.goObject[19].tag = "item";
         foreach (int p in new int[] { 12, 13, 14, 15, 19 }) m.goObject[p].AddComponent<klubokmove>();
 

@@ -4,12 +4,17 @@ using UnityEngine;
 /// A piece that moves on the board, told apart by its sprite as create_dinami does. A power-up
 /// (goObject 12 yarn, 14 dynamite, 15 star) flies to its cell and hands the tile there to match3.
 /// A piece put into the board (13 dynamite, 19 milk) falls with the tiles and hands match3 what
-/// lies one tile below it.
+/// touches it: the milk what lies one tile below it, the dynamite what lies below, left, right
+/// and above, one side a frame, until it goes off and is destroyed.
 /// </summary>
 public class klubokmove : MonoBehaviour
 {
     public GameObject cell;
     public float speed = 10;
+    /// Below, left, right, above: the dynamite looks at one side a frame until it goes off.
+    int side = 0;
+    float[] sideX = { 0, -1, 1, 0 };
+    float[] sideY = { -1, 0, 0, 1 };
 
     bool is_piece(GameObject[] goObject, int id)
     {
@@ -22,7 +27,13 @@ public class klubokmove : MonoBehaviour
         if (is_piece(game.goObject, 13) || is_piece(game.goObject, 19))
         {
             float tile = GetComponent<CircleCollider2D>().radius * 2;
-            RaycastHit2D hit = Physics2D.Raycast(new Vector2(transform.position.x, transform.position.y - tile), Vector2.zero);
+            int look = 0;
+            if (is_piece(game.goObject, 13))
+            {
+                look = side;
+                side = (side + 1) % 4;
+            }
+            RaycastHit2D hit = Physics2D.Raycast(new Vector2(transform.position.x + sideX[look] * tile, transform.position.y + sideY[look] * tile), Vector2.zero);
             if (hit)
             {
                 cell = hit.transform.gameObject;

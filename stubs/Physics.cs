@@ -90,11 +90,12 @@ namespace UnityEngine
                 if (d.y > 0) d = new Vector2(-d.x, -d.y);
                 b.speed += gravity * Math.Abs(d.y) * dt;
                 float want = b.speed * dt, go = want;
+                // A body whose collider is off touches nothing and falls through.
                 CircleCollider2D own = b.GetComponent<CircleCollider2D>();
-                float r = own != null && own.enabled ? own.radius : 0;
-                foreach (Collider2D c in solids)
-                    if (c.gameObject != b.gameObject)
-                        go = Math.Min(go, Sweep(b.transform.position, r, d, c));
+                if (own != null && own.enabled)
+                    foreach (Collider2D c in solids)
+                        if (c.gameObject != b.gameObject)
+                            go = Math.Min(go, Sweep(b.transform.position, own.radius, d, c));
                 if (go < want) b.speed = 0;
                 if (go > 1e-5f)
                 {

@@ -13,12 +13,10 @@ public class BoardTests
         Game.Lay(Game.OneMove);
     }
 
-    /// Runs until the enemy's lives change, as long as tiles take to fly at it.
+    /// The matched tiles fly at the enemy and hit it in about half a second.
     static void Hits()
     {
-        int lives = Global.cat_life_enemey;
-        for (int i = 0; i < 300 && Global.cat_life_enemey == lives; i++) Program.Frame(false);
-        Program.Wait(0.5f);
+        Program.Wait(1);
     }
 
     [Fact]
@@ -154,8 +152,8 @@ public class BoardTests
     public void LimitRules_MovesCountOnlyMatchingSwaps()
     {
         Play(true);
+        Assert.Equal((Game.lives / 3 * 3).ToString(), Game.limit);
         int moves = int.Parse(Game.Text("clock"));
-        Assert.Equal(Global.cat_life_enemey / 3 * 3, moves);
         Program.Swap(4, 1, 5, 1);
         Program.Wait(1);
         Assert.Equal(moves.ToString(), Game.Text("clock"));
@@ -238,9 +236,38 @@ public class BoardTests
         Program.Wait(1.5f);
         foreach (Transform t in star) Assert.False(t);
         Assert.True(spared);
-        Assert.Equal('D', Program.Rows()[0][4]);
+        Assert.Equal('*', Program.Rows()[0][4]);
         Assert.Null(Game.Find("dynamite"));
         Assert.Null(Game.Find("star"));
+    }
+
+    [Fact]
+    public void Dynamite_GoesOffBesideACagedTile()
+    {
+        Play(false, 0, 0, 1);
+        Game.Tile(4, 1).name = "Electric";
+        Transform[] blast = { Game.Tile(3, 1), Game.Tile(3, 2), Game.Tile(4, 2) };
+        Transform caged = Game.Tile(4, 1);
+        Engine.TakeSounds();
+        Program.Click("dynamite");
+        Program.Wait(3);
+        foreach (Transform t in blast) Assert.False(t);
+        Assert.True(caged);
+        Assert.Contains("explosion", Engine.TakeSounds());
+        Assert.DoesNotContain('*', Program.Rows()[0]);
+    }
+
+    [Fact]
+    public void Hint_ProbesPastAPieceAndDealsAgainWithNoMove()
+    {
+        Play(false, 0, 0, 1);
+        Game.Lay(Game.NoMove);
+        Program.Click("dynamite");
+        Program.Wait(1.5f);
+        Assert.Equal('*', Program.Rows()[0][4]);
+        Transform old = Game.Tile(1, 1);
+        Program.Wait(7);
+        Assert.False(old);
     }
 
     [Fact]

@@ -14,6 +14,10 @@ static class Game
     /// NoMove with one move: E from (3,2) down to (3,1) makes E E E in row 1.
     public static readonly string[] OneMove = { "DABCDABC", "BCDABCDA", "DABCDABC", "BCEABCDA", "EEBCDABC" };
     public static float dx = 0;
+    /// The enemy's lives and the limit shown as the level started, before the first deal's
+    /// matches hit it.
+    public static int lives;
+    public static string limit;
 
     public static maincontrolgame mc { get { return Program.game; } }
     public static match3 board { get { return Program.game.typeGames[0].GetComponent<match3>(); } }
@@ -42,6 +46,8 @@ static class Game
         Program.Click(logic ? "logic" : "arcade");
         Program.Wait(1);
         for (int i = 0; i < 9; i++) Program.Click("next");
+        lives = Global.cat_life_enemey;
+        limit = Text("clock");
         Settle();
     }
 
