@@ -156,7 +156,7 @@ public static class Scene
         mc.TextShop[0] = Text("shop-title", shop, 0, 6, -2);
         mc.TextShop[1] = Text("shop-text", shop, 0, 5, -2);
         for (int i = 0; i < 6; i++) mc.TextShop[2 + i] = Text("price" + (i + 1), shop, -3.75f + i * 1.5f, 1.5f, -2);
-        string[] counts = { "reaction", "lives", "keys", "yarns", "dynamites", "stars", "coins" };
+        string[] counts = { "reaction", "lives", "keys", "yarns", "dynamites", "stars", "shop-coins" };
         for (int i = 0; i < counts.Length; i++) mc.TextShop[8 + i] = Text(counts[i], shop, -4.5f + i * 1.5f, -2, -2);
         mc.TextShop[18] = Text("logic-label", start, 2, 0, -3);
         mc.TextShop[19] = Text("arcade-label", start, -2, 0, -3);
@@ -333,6 +333,7 @@ public static class Scene
                 }
         }
         m.goEffectPogoda = new GameObject[] { Pic("rain", board, 0, 0, -0.5f), Pic("snow", board, 0, 0, -0.5f) };
+        foreach (GameObject weather in m.goEffectPogoda) weather.SetActive(false);
         mc.stopAnimator = new GameObject[] { m.goObject[3], m.goObject[4], m.goObject[5], m.goObject[6] };
     }
 }

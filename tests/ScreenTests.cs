@@ -175,7 +175,7 @@ public class ScreenTests
         Assert.Equal(0, Global.item_game[0]);
         Program.Click("slot3");
         Assert.Equal(1, Global.item_game[0]);
-        Assert.Equal("70", Game.Text("coins"));
+        Assert.Equal("70", Game.Text("shop-coins"));
         Program.Click("buy");
         Assert.Equal(2, Global.item_game[0]);
         Assert.Equal(40, Global.num_monet);
