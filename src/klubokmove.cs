@@ -24,11 +24,12 @@ public class klubokmove : MonoBehaviour
     void Update()
     {
         match3 game = Global.match3game.GetComponent<match3>();
-        if (is_piece(game.goObject, 13) || is_piece(game.goObject, 19))
+        bool dynamite = is_piece(game.goObject, 13);
+        if (dynamite || is_piece(game.goObject, 19))
         {
             float tile = GetComponent<CircleCollider2D>().radius * 2;
             int look = 0;
-            if (is_piece(game.goObject, 13))
+            if (dynamite)
             {
                 look = side;
                 side = (side + 1) % 4;
@@ -42,7 +43,7 @@ public class klubokmove : MonoBehaviour
             {
                 cell = null;
             }
-            if (is_piece(game.goObject, 13))
+            if (dynamite)
             {
                 game.dinamit_boom(cell, gameObject);
             }
