@@ -438,7 +438,7 @@ public class match3 : MonoBehaviour
         if (width < 1) return;
         // Tiles fill columns left to right and wrap with nBalls % width. width / 2 is integer
         // division, so an odd width shifts the start by half a tile.
-        float x = goZonaBalls.transform.position.x - width / 2;
+        float x = goZonaBalls.transform.position.x - width / 2 * radiusX2Ball;
         x += nBalls % width * radiusX2Ball;
         x += radiusX2Ball * 0.5f;
         creatOneBall(id_goBalls, x, goZonaBalls.transform.position.y, goZonaBalls.transform.position.z);
@@ -831,10 +831,10 @@ public class match3 : MonoBehaviour
                             Destroy(go.gameObject, 2.5f);
                         }
                         Destroy(t.gameObject, 0.5f);
-                        // The second removed tile is used as the anchor for the floating coin
-                        // text.
-                        if (iMono == 1) trans_set = t;
                     }
+                    // The second removed tile is used as the anchor for the floating coin
+                    // text.
+                    if (iMono == 1) trans_set = t;
                     iMono++;
                     Global.num_score = Global.num_score + 1;
                     set_score();
@@ -1159,16 +1159,17 @@ public class match3 : MonoBehaviour
 
                 foreach (Transform t in goZonaDestroy.transform)
                 {
-                    if (t.GetInstanceID() == oTransform.GetInstanceID())
+                    if (t.GetInstanceID() == oTransform.GetInstanceID() && !yesMatch)
                     {
                         yesMatch = true;
                         // Names carry the special type (Bomb, Thunder, Watch), so they are
-                        // exchanged to make the special travel with the swapped sprite.
+                        // exchanged once, even when both balls matched, to make the special travel
+                        // with the swapped sprite.
                         string s9 = oTransform.name;
                         oTransform.name = PreviousBall.name;
                         PreviousBall.name = s9;
                     }
-                    if (t.GetInstanceID() == PreviousBall.transform.GetInstanceID())
+                    if (t.GetInstanceID() == PreviousBall.transform.GetInstanceID() && !yesMatch)
                     {
                         yesMatch = true;
                         string s9 = oTransform.name;
