@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using TMPro;
 using Xunit;
@@ -19,6 +21,18 @@ static class Game
     public static int lives;
     public static string limit;
 
+    /// Global's values as the program starts. A type's static constructor runs once a process
+    /// (invoking it again does nothing), so Start puts these back.
+    static readonly Dictionary<FieldInfo, object> globals = Globals();
+
+    static Dictionary<FieldInfo, object> Globals()
+    {
+        var values = new Dictionary<FieldInfo, object>();
+        foreach (FieldInfo f in typeof(Global).GetFields(BindingFlags.Public | BindingFlags.Static))
+            values[f] = f.GetValue(null) is Array a ? a.Clone() : f.GetValue(null);
+        return values;
+    }
+
     public static maincontrolgame mc { get { return Program.game; } }
     public static match3 board { get { return Program.game.typeGames[0].GetComponent<match3>(); } }
 
@@ -28,9 +42,11 @@ static class Game
     {
         Environment.SetEnvironmentVariable("LC_ALL", lang);
         Environment.SetEnvironmentVariable("SEED", seed.ToString());
-        typeof(Global).TypeInitializer.Invoke(null, null);
-        if (keepSave) typeof(PlayerPrefs).TypeInitializer.Invoke(null, null);
-        else PlayerPrefs.DeleteAll();
+        foreach (var g in globals) g.Key.SetValue(null, g.Value is Array a ? a.Clone() : g.Value);
+        PlayerPrefs.DeleteAll();
+        if (keepSave)
+            foreach (string line in File.ReadAllLines(PlayerPrefs.file))
+                PlayerPrefs.SetInt(line.Split('=')[0], int.Parse(line.Split('=')[1]));
         Social.boards.Clear();
         dx = 0;
         Program.Start();
