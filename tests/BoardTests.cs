@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-/// Jobs 4-12 and 20: the board.
+/// The board.
 public class BoardTests
 {
     static void Play(bool logic = false, params int[] items)
@@ -20,7 +20,7 @@ public class BoardTests
     }
 
     [Fact]
-    public void Job4_SwapClearsThreeSwapsBackOrIsRefusedAndNewTilesFallIn()
+    public void SwapClearsThreeSwapsBackOrIsRefusedAndNewTilesFallIn()
     {
         Play();
         Program.Swap(4, 1, 5, 1);
@@ -40,7 +40,7 @@ public class BoardTests
     }
 
     [Fact]
-    public void Slip2_SwapOntoATileAtXZeroTakesItsFirstLeg()
+    public void SwapOntoATileAtXZeroTakesItsFirstLeg()
     {
         Game.Start();
         Game.dx = 0.5f;
@@ -100,7 +100,7 @@ public class BoardTests
     }
 
     [Fact]
-    public void Job5_EnemyTakesHitsAndIsReplacedByTheNextCat()
+    public void EnemyTakesHitsAndIsReplacedByTheNextCat()
     {
         Play();
         Game.Enemy('E', 5);
@@ -121,7 +121,7 @@ public class BoardTests
     }
 
     [Fact]
-    public void Slip3_TheLastEnemyWinsTheLevel()
+    public void TheLastEnemyWinsTheLevel()
     {
         Play();
         for (int kill = int.Parse(Game.Text("kills")) - 1; kill >= 0; kill--)
@@ -136,7 +136,7 @@ public class BoardTests
     }
 
     [Fact]
-    public void Job6_RunningOutCostsALifeAndTheLastOneLoses()
+    public void RunningOutCostsALifeAndTheLastOneLoses()
     {
         Play();
         Global.cat_life = 2;
@@ -164,7 +164,7 @@ public class BoardTests
     static readonly string[] FiveInARow = { "DABCDABC", "BCDABCDA", "DABCDABC", "BCEABCDA", "EEBEEABC" };
 
     [Fact]
-    public void Job7_ClearingFiveAtOnceAddsAStar()
+    public void ClearingFiveAtOnceAddsAStar()
     {
         Play();
         Global.star_level = 0;
@@ -175,7 +175,7 @@ public class BoardTests
     }
 
     [Fact]
-    public void Job8_HintAfterFiveSecondsAndANewDealWithNoMove()
+    public void HintAfterFiveSecondsAndANewDealWithNoMove()
     {
         Play();
         int hints = 0;
@@ -196,7 +196,7 @@ public class BoardTests
     }
 
     [Fact]
-    public void Job9_CagesOnLevelsWithACageChance()
+    public void CagesOnLevelsWithACageChance()
     {
         Game.Start(seed: 3);
         PlayerPrefs.SetInt("num_score_level10", 1);
@@ -212,7 +212,7 @@ public class BoardTests
     }
 
     [Fact]
-    public void Job10_PowerUpsActOnTheCellNearestTheirButton()
+    public void PowerUpsActOnTheCellNearestTheirButton()
     {
         Play(false, 1, 2, 1, 1);
         Game.Tile(1, 1).name = "Electric";
@@ -271,7 +271,7 @@ public class BoardTests
     }
 
     [Fact]
-    public void Job11_MilkRoundEndsWhenTheMilkLandsOnABox()
+    public void MilkRoundEndsWhenTheMilkLandsOnABox()
     {
         Game.Start();
         PlayerPrefs.SetInt("num_score_level5", 1);
@@ -301,7 +301,7 @@ public class BoardTests
     }
 
     [Fact]
-    public void Job12_FriendGiftGivesAPowerUp()
+    public void FriendGiftGivesAPowerUp()
     {
         Play();
         Global.num_score_level[0] = 0;
@@ -319,7 +319,7 @@ public class BoardTests
     }
 
     [Fact]
-    public void Job20_WeatherAtALevelStart()
+    public void WeatherAtALevelStart()
     {
         Game.Start();
         int rain = 0, snow = 0;

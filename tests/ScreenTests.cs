@@ -1,11 +1,11 @@
 using UnityEngine;
 using Xunit;
 
-/// Jobs 1-3 and 13-19: the start, the menus, saving, music and the leaderboard.
+/// The start, the menus, saving, music and the leaderboard.
 public class ScreenTests
 {
     [Fact]
-    public void Job1_StartScreenInSystemLanguage()
+    public void StartScreenInSystemLanguage()
     {
         string[] langs = { "ru_RU.UTF-8", "it_IT.UTF-8", "ja_JP.UTF-8" };
         int[] picked = { 0, 5, 1 };
@@ -19,7 +19,7 @@ public class ScreenTests
     }
 
     [Fact]
-    public void Job2_StartMenu()
+    public void StartMenu()
     {
         Game.Start();
         Program.Click("music");
@@ -40,7 +40,7 @@ public class ScreenTests
     }
 
     [Fact]
-    public void Job3_TutorialStepsThroughSimonIntoLevel1()
+    public void TutorialStepsThroughSimonIntoLevel1()
     {
         Game.Start();
         Program.Click("arcade");
@@ -63,7 +63,7 @@ public class ScreenTests
     }
 
     [Fact]
-    public void Slip1_SameTrackKeepsPlayingAfterAReplacement()
+    public void SameTrackKeepsPlayingAfterAReplacement()
     {
         Game.Start();
         Game.PlayLevel1();
@@ -83,7 +83,7 @@ public class ScreenTests
     }
 
     [Fact]
-    public void Job13_VictoryKeepsStarsAndRecordAndContinuesToTheShop()
+    public void VictoryKeepsStarsAndRecordAndContinuesToTheShop()
     {
         Game.Start();
         Game.PlayLevel1();
@@ -149,7 +149,7 @@ public class ScreenTests
     }
 
     [Fact]
-    public void Job14_DefeatResetsLivesAndPowerUpsThenShop()
+    public void DefeatResetsLivesAndPowerUpsThenShop()
     {
         Defeat(1, 2, 3, 4);
         string screen = Program.Show();
@@ -163,7 +163,7 @@ public class ScreenTests
     }
 
     [Fact]
-    public void Job15_ShopSelectsBuysRefusesAndSaves()
+    public void ShopSelectsBuysRefusesAndSaves()
     {
         Defeat();
         Global.num_monet = 100;
@@ -217,7 +217,7 @@ public class ScreenTests
     }
 
     [Fact]
-    public void Job16_LevelMapAndPopup()
+    public void LevelMapAndPopup()
     {
         Game.Start();
         PlayerPrefs.SetInt("num_star_level0", 2);
@@ -247,7 +247,7 @@ public class ScreenTests
     }
 
     [Fact]
-    public void Job17_ProgressSurvivesARestart()
+    public void ProgressSurvivesARestart()
     {
         Game.Start();
         Game.PlayLevel1(false, 0, 0, 2);
@@ -264,7 +264,7 @@ public class ScreenTests
     }
 
     [Fact]
-    public void Job18_EachScreenPlaysItsTrackUnlessMusicIsOff()
+    public void EachScreenPlaysItsTrackUnlessMusicIsOff()
     {
         Defeat();
         Program.Click("toshop");
@@ -282,7 +282,7 @@ public class ScreenTests
     }
 
     [Fact]
-    public void Job19_LeaderboardShowsTheSubmittedScore()
+    public void LeaderboardShowsTheSubmittedScore()
     {
         Game.Start();
         PlayerPrefs.SetInt("score", 250);
