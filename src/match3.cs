@@ -120,7 +120,7 @@ public class match3 : MonoBehaviour
 
     private int cats_next = 0;
     private int cats_kill_num = 0;
-    private int num_steep = 0;
+    private int num_moves = 0;
     private int max_star = 10;
 
     void set_score()
@@ -179,8 +179,8 @@ public class match3 : MonoBehaviour
     void set_starlife()
     {
         if (Global.star_level > max_star) Global.star_level = max_star;
-        float star = 64.0f / max_star * Global.star_level;
-        goObject[11].transform.localScale = vSetGetVector3(star, goObject[11].transform.localScale.y, goObject[11].transform.localScale.z);
+        float width = 64.0f / max_star * Global.star_level;
+        goObject[11].transform.localScale = vSetGetVector3(width, goObject[11].transform.localScale.y, goObject[11].transform.localScale.z);
     }
     /// <summary>
     /// Star rating as a share of max_star: at least 80% gives 3, 50% gives 2, and 20% gives 1. For
@@ -188,24 +188,24 @@ public class match3 : MonoBehaviour
     /// </summary>
     public int return_num_starvictory()
     {
-        float star = max_star * 0.01f;
-        if (Global.star_level >= star * 80) return 3;
-        if (Global.star_level >= star * 50) return 2;
-        if (Global.star_level >= star * 20) return 1;
+        float percent = max_star * 0.01f;
+        if (Global.star_level >= percent * 80) return 3;
+        if (Global.star_level >= percent * 50) return 2;
+        if (Global.star_level >= percent * 20) return 1;
         return 0;
     }
     public void set_noactive_level()
     {
         level_obj[Global.select_level].gameObject.SetActive(false);
     }
-    public void init_level(int defficultyo, int chance_kletka, int catskill_num, int podarok, int milkgreat)
+    public void init_level(int level_difficulty, int chance_kletka, int catskill_num, int podarok, int milk_drops)
     {
 
 
         ClearZonaBalls();
         InitStart(3);
         bonus_friends = podarok;
-        difficulty = defficultyo;
+        difficulty = level_difficulty;
         ElectricRandom = chance_kletka;
         for (int i = 0; i < level_obj.Length; i++)
         {
@@ -230,10 +230,10 @@ public class match3 : MonoBehaviour
         set_life_enemey();
         set_life_hero();
         // A level with milk starts in milk mode and switches the main controller to type 1.
-        if (milkgreat > 0)
+        if (milk_drops > 0)
         {
             milk_creat = true;
-            milk_num = milkgreat;
+            milk_num = milk_drops;
             Camera.main.GetComponent<maincontrolgame>().typegames = 1;
         }
         else
@@ -315,8 +315,8 @@ public class match3 : MonoBehaviour
             for (int n2 = 0; n2 < width; n2++)
             {
                 id_floor = nFloor % goFloor.Length;
-                GameObject goBall = (GameObject)Instantiate(goFloor[id_floor], vSetGetVector3((x + n2 * radiusX2Ball), (y - n1 * radiusX2Ball), goZonaFloor.transform.position.z + 0.2f), Quaternion.identity);
-                goBall.transform.parent = goZonaFloor.transform;
+                GameObject goTile = (GameObject)Instantiate(goFloor[id_floor], vSetGetVector3((x + n2 * radiusX2Ball), (y - n1 * radiusX2Ball), goZonaFloor.transform.position.z + 0.2f), Quaternion.identity);
+                goTile.transform.parent = goZonaFloor.transform;
                 FloorNum++;
             }
         }
@@ -520,9 +520,9 @@ public class match3 : MonoBehaviour
     /// Returns the floor prefab one step before the one using this sprite. It returns null for the
     /// first prefab or for an unknown sprite.
     /// </summary>
-    private GameObject CheckedFloor(GameObject goCheker)
+    private GameObject CheckedFloor(GameObject goChecker)
     {
-        Sprite sp = goCheker.GetComponent<SpriteRenderer>().sprite;
+        Sprite sp = goChecker.GetComponent<SpriteRenderer>().sprite;
         for (int i = 0; i < goFloor.Length; i++)
         {
 
@@ -678,19 +678,18 @@ public class match3 : MonoBehaviour
             {
                 if (!milk_creat)
                 {
-                    timegame = Global.cat_life_enemey / 3 * (3 + (difficulty - 3));
-                    num_steep = timegame;
+                    num_moves = Global.cat_life_enemey / 3 * difficulty;
                 }
                 else
                 {
-                    num_steep = 20;
+                    num_moves = 20;
                 }
             }
             else
             {
                 if (!milk_creat)
                 {
-                    timegame = (Global.cat_life_enemey * (4 + (difficulty - 3)));
+                    timegame = Global.cat_life_enemey * (difficulty + 1);
                 }
                 else
                 {
@@ -717,7 +716,7 @@ public class match3 : MonoBehaviour
     /// Costs one hero life. At zero the game is lost (StateGame 2), but a fresh enemy and limit are
     /// still set up.
     /// </summary>
-    private void defaut_game()
+    private void lose_life()
     {
         Global.cat_life--;
         set_life_hero();
@@ -740,8 +739,8 @@ public class match3 : MonoBehaviour
         logic_pre_init(init);
         if (Global.select_arcadelogicgame == 1)
         {
-            goTxt[1].GetComponent<TextMeshPro>().text = num_steep.ToString();
-            if (num_steep < 1) defaut_game();
+            goTxt[1].GetComponent<TextMeshPro>().text = num_moves.ToString();
+            if (num_moves < 1) lose_life();
         }
         else
         {
@@ -760,7 +759,7 @@ public class match3 : MonoBehaviour
                 }
                 if (iTimeSec < 0 && iTimeMinute == 0)
                 {
-                    defaut_game();
+                    lose_life();
                 }
                 if (iTimeSec < 10)
                 {
@@ -784,10 +783,10 @@ public class match3 : MonoBehaviour
     private void DestroyMatch3()
     {
 
-        int iMono = 0;
+        int iRemoved = 0;
 
-        bool enableObstartdDroped = false;
-        Transform trans_set = null;
+        bool enemyDefeated = false;
+        Transform coinAnchor = null;
         bool enable_animate_cats = false;
 
         Transform[] goArray = goZonaDestroy.GetComponentsInChildren<Transform>();
@@ -834,8 +833,8 @@ public class match3 : MonoBehaviour
                     }
                     // The second removed tile is used as the anchor for the floating coin
                     // text.
-                    if (iMono == 1) trans_set = t;
-                    iMono++;
+                    if (iRemoved == 1) coinAnchor = t;
+                    iRemoved++;
                     Global.num_score = Global.num_score + 1;
                     set_score();
 
@@ -855,11 +854,11 @@ public class match3 : MonoBehaviour
                 else
                 {
                     t.position = Vector3.MoveTowards(t.position, goObject[4].transform.position, 20 * Time.deltaTime);
-                    float d1 = Vector2.Distance(t.position, goObject[4].transform.position);
+                    float distance = Vector2.Distance(t.position, goObject[4].transform.position);
                     t.position = vSetGetVector3(t.position.x, t.position.y, -20);
                     // A hit lands once the tile is within 0.1 of the enemy. Life never goes below
                     // zero, and reaching zero ends this enemy.
-                    if (d1 < 0.1f)
+                    if (distance < 0.1f)
                     {
                         if (Global.cat_life_enemey > 0)
                         {
@@ -867,7 +866,7 @@ public class match3 : MonoBehaviour
                         }
                         if (Global.cat_life_enemey == 0)
                         {
-                            enableObstartdDroped = true;
+                            enemyDefeated = true;
                         }
                         goObject[4].GetComponent<Animator>().Play(Animator.StringToHash("catenemeyscale"));
                         goObject[6].GetComponent<Animator>().Play(Animator.StringToHash("lunaops"));
@@ -880,7 +879,7 @@ public class match3 : MonoBehaviour
         }
         // The defeated enemy is replaced by the "next" cat, a new next cat is drawn and its life
         // is rerolled. When the kill counter reaches zero, the level is won (StateGame 1).
-        if (enableObstartdDroped)
+        if (enemyDefeated)
         {
             foreach (Transform t in goArray)
             {
@@ -912,25 +911,25 @@ public class match3 : MonoBehaviour
             }
             logic_game(true);
         }
-        if (iMono > 0 && trans_set)
+        if (iRemoved > 0 && coinAnchor)
         {
-            Global.num_monet += iMono;
-            Global.num_score = Global.num_score + iMono;
+            Global.num_monet += iRemoved;
+            Global.num_score = Global.num_score + iRemoved;
             set_score();
             // Coins are capped at 9999.
             if (Global.num_monet > 9999) Global.num_monet = 9999;
             goObject[0].GetComponent<Animator>().Play(Animator.StringToHash("scale"));
             goTxt[0].GetComponent<Animator>().Play(Animator.StringToHash("scaletext"));
             goTxt[0].GetComponent<TextMeshPro>().text = string.Format("{0}", Global.num_monet);
-            GameObject em = (GameObject)Instantiate(goEffects[1], vSetGetVector3(trans_set.position.x, trans_set.position.y, -200), Quaternion.identity);
-            em.transform.FindChild("textmoneyanimate").GetComponent<TextMeshPro>().text = string.Format("+{0}$", iMono);
+            GameObject em = (GameObject)Instantiate(goEffects[1], vSetGetVector3(coinAnchor.position.x, coinAnchor.position.y, -200), Quaternion.identity);
+            em.transform.FindChild("textmoneyanimate").GetComponent<TextMeshPro>().text = string.Format("+{0}$", iRemoved);
             Destroy(em.gameObject, 2);
 
         }
-        if (iMono > 0) timeHelp = 0;
+        if (iRemoved > 0) timeHelp = 0;
         // Clearing five or more tiles in one frame earns a star. After more than 3 stars, a bonus
         // mode opens, but only when the level has a friend bonus and has no saved score yet.
-        if (iMono > 4)
+        if (iRemoved > 4)
         {
             AudioSource.PlayClipAtPoint(Sound[1], Camera.main.transform.position);
             Global.star_level += 1;
@@ -942,7 +941,7 @@ public class match3 : MonoBehaviour
 
         }
 
-        if (iMono > 0)
+        if (iRemoved > 0)
         {
             AudioSource.PlayClipAtPoint(Sound[0], Camera.main.transform.position);
 
@@ -1041,27 +1040,27 @@ public class match3 : MonoBehaviour
         {
             if (t != null && t.gameObject != null && t.gameObject.tag == "Ball")
             {
-                string[] sp = t.name.Split(new Char[] { ':' });
-                string[] sz = new string[6];
-                int s = 0;
-                foreach (string sd in sp)
+                string[] parts = t.name.Split(new Char[] { ':' });
+                string[] fields = new string[6];
+                int count = 0;
+                foreach (string part in parts)
                 {
-                    if (s > sz.Length) break;
-                    if (sd.Trim() != "")
+                    if (count > fields.Length) break;
+                    if (part.Trim() != "")
                     {
-                        sz[s] = sd;
-                        s++;
+                        fields[count] = part;
+                        count++;
                     }
                 }
-                int InstanceID = Convert.ToInt32(sz[0]);
-                float x1 = Convert.ToSingle(sz[1]);
-                float y1 = Convert.ToSingle(sz[2]);
-                float x2 = Convert.ToSingle(sz[3]);
-                float y2 = Convert.ToSingle(sz[4]);
+                int InstanceID = Convert.ToInt32(fields[0]);
+                float x1 = Convert.ToSingle(fields[1]);
+                float y1 = Convert.ToSingle(fields[2]);
+                float x2 = Convert.ToSingle(fields[3]);
+                float y2 = Convert.ToSingle(fields[4]);
 
                 // The snap tolerance is a tenth of a tile. For example, a diameter of 1.0 means
                 // the clone must come within 0.1 on both axes.
-                float radian = radiusX2Ball * 0.1f;
+                float snap = radiusX2Ball * 0.1f;
                 float x = 0;
                 float y = 0;
                 if (x1 != 0 || y1 != 0)
@@ -1079,7 +1078,7 @@ public class match3 : MonoBehaviour
                 // Start 0:0 is only written for a swap that matched, so the clone hands its
                 // sprites and children to the ball it moved onto. Otherwise the clone either turns
                 // back or, once back, shows the original again.
-                if (x < radian && y < radian)
+                if (x < snap && y < snap)
                 {
                     if (x2 == 0 && y2 == 0)
                     {
@@ -1127,8 +1126,8 @@ public class match3 : MonoBehaviour
                 }
                 // Neighbours only. The centre distance must be at most 1.5 diameters, and a pair
                 // offset on both axes by more than half a tile (a diagonal) is rejected.
-                float dx = Vector2.Distance(oTransform.position, PreviousBall.transform.position);
-                if (dx > radiusX2Ball * 1.5f)
+                float distance = Vector2.Distance(oTransform.position, PreviousBall.transform.position);
+                if (distance > radiusX2Ball * 1.5f)
                 {
                     selectBalls = 0;
                     return;
@@ -1165,17 +1164,16 @@ public class match3 : MonoBehaviour
                         // Names carry the special type (Bomb, Thunder, Watch), so they are
                         // exchanged once, even when both balls matched, to make the special travel
                         // with the swapped sprite.
-                        string s9 = oTransform.name;
+                        string swapName = oTransform.name;
                         oTransform.name = PreviousBall.name;
-                        PreviousBall.name = s9;
+                        PreviousBall.name = swapName;
                     }
                     if (t.GetInstanceID() == PreviousBall.transform.GetInstanceID() && !yesMatch)
                     {
                         yesMatch = true;
-                        string s9 = oTransform.name;
-                        s9 = PreviousBall.name;
+                        string swapName = PreviousBall.name;
                         PreviousBall.name = oTransform.name;
-                        oTransform.name = s9;
+                        oTransform.name = swapName;
                     }
                 }
                 if (!yesMatch)
@@ -1186,7 +1184,7 @@ public class match3 : MonoBehaviour
                 else
                 {
                     // In move-limit mode only a swap that produced a match uses up a move.
-                    if (Global.select_arcadelogicgame == 1) num_steep--;
+                    if (Global.select_arcadelogicgame == 1) num_moves--;
                 }
                 animateInit(PreviousBall.transform, oTransform, yesMatch);
                 animateInit(oTransform, PreviousBall.transform, yesMatch);
@@ -1200,14 +1198,14 @@ public class match3 : MonoBehaviour
     private GameObject GetCell(GameObject gc)
     {
         GameObject go = gc;
-        float f1 = 10000.0f;
-        float fd = 0;
+        float nearest = 10000.0f;
+        float distance = 0;
         foreach (Transform t in goObject[10].transform)
         {
-            fd = Vector2.Distance(gc.transform.position, t.position);
-            if (f1 > fd)
+            distance = Vector2.Distance(gc.transform.position, t.position);
+            if (nearest > distance)
             {
-                f1 = fd;
+                nearest = distance;
                 go = t.gameObject;
             }
         }
@@ -1300,43 +1298,42 @@ public class match3 : MonoBehaviour
                 if (rHit.transform.position.y <= 3.7f)
                 {
                     Sprite oldSprite = t.GetComponent<catanimate>().pspritecat[0];
-                    Sprite ch1 = oldSprite;
-                    Sprite oldSpriteCh = rHit.transform.GetComponent<catanimate>().pspritecat[0];
+                    Sprite neighbourSprite = rHit.transform.GetComponent<catanimate>().pspritecat[0];
 
-                    t.GetComponent<catanimate>().pspritecat[0] = oldSpriteCh;
+                    t.GetComponent<catanimate>().pspritecat[0] = neighbourSprite;
                     rHit.transform.GetComponent<catanimate>().pspritecat[0] = oldSprite;
                     testMatch3(true);
-                    rHit.transform.GetComponent<catanimate>().pspritecat[0] = oldSpriteCh;
-                    t.GetComponent<catanimate>().pspritecat[0] = ch1;
+                    rHit.transform.GetComponent<catanimate>().pspritecat[0] = neighbourSprite;
+                    t.GetComponent<catanimate>().pspritecat[0] = oldSprite;
                     if (helpTestMatch3[0] != null)
                     {
-                        int ch1test = 0;
-                        int ch2test = 0;
-                        int ch1set = 0;
-                        int ch2set = 0;
+                        int oldCount = 0;
+                        int neighbourCount = 0;
+                        int oldIndex = 0;
+                        int neighbourIndex = 0;
                         for (int i = 0; i < helpTestMatch3.Length; i++)
                         {
-                            if (helpTestMatch3[i].GetComponent<catanimate>().pspritecat[0] == ch1)
+                            if (helpTestMatch3[i].GetComponent<catanimate>().pspritecat[0] == oldSprite)
                             {
-                                ch1test++;
-                                ch1set = i;
+                                oldCount++;
+                                oldIndex = i;
                             }
-                            if (helpTestMatch3[i].GetComponent<catanimate>().pspritecat[0] == oldSpriteCh)
+                            if (helpTestMatch3[i].GetComponent<catanimate>().pspritecat[0] == neighbourSprite)
                             {
-                                ch2test++;
-                                ch2set = i;
+                                neighbourCount++;
+                                neighbourIndex = i;
                             }
                         }
                         // The line was found with swapped keys, so the one member whose key came
                         // from the other ball is replaced by the ball that currently holds that
                         // key. This makes the hint mark the tiles the player actually has to move.
-                        if (ch1test == 1)
+                        if (oldCount == 1)
                         {
-                            helpTestMatch3[ch1set] = rHit.transform;
+                            helpTestMatch3[oldIndex] = rHit.transform;
                         }
-                        if (ch2test == 1)
+                        if (neighbourCount == 1)
                         {
-                            helpTestMatch3[ch2set] = t.transform;
+                            helpTestMatch3[neighbourIndex] = t.transform;
                         }
 
                         for (int i = 0; i < helpTestMatch3.Length; i++)
@@ -1366,8 +1363,7 @@ public class match3 : MonoBehaviour
         {
             if (t.tag == "Ball" && t.name != ElectricName)
             {
-                float c1 = t.transform.position.y;
-                if (c1 <= 3.7f)
+                if (t.position.y <= 3.7f)
                 {
                     if (HelpCpuMiniTest(t, t.position.x, t.position.y + radiusX2Ball, radiusX2Ball)) return true;
                     if (HelpCpuMiniTest(t, t.position.x, t.position.y - radiusX2Ball, radiusX2Ball)) return true;
@@ -1572,7 +1568,7 @@ public class match3 : MonoBehaviour
             Destroy(obj);
             AudioSource.PlayClipAtPoint(Sound[10], Camera.main.transform.position);
             milk_creat = false;
-            Enbable_Disable_Milk(false);
+            Enable_Disable_Milk(false);
             logic_pre_init(true);
         }
     }
@@ -1609,7 +1605,7 @@ public class match3 : MonoBehaviour
     /// <summary>
     /// Milk mode shows the milk panel in place of the enemy cat and its life.
     /// </summary>
-    private void Enbable_Disable_Milk(bool flag)
+    private void Enable_Disable_Milk(bool flag)
     {
         goObject[4].SetActive(!flag);
         goObject[6].SetActive(!flag);
@@ -1632,7 +1628,7 @@ public class match3 : MonoBehaviour
         StateGame = 0;
         milk_creat = false;
         milk_num = 1;
-        Enbable_Disable_Milk(true);
+        Enable_Disable_Milk(true);
     }
 
     public int milk_num = 0;
