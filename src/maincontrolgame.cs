@@ -163,9 +163,7 @@ public class maincontrolgame : MonoBehaviour {
     /// </summary>
     void set_star(Transform gstar, bool type)
     {
-        Color col;
-
-        col = gstar.GetComponent<SpriteRenderer>().color;
+        Color col = gstar.GetComponent<SpriteRenderer>().color;
         if (type)
             gstar.GetComponent<SpriteRenderer>().color = vSetColor(col.r, col.g, col.b, 1);
         else
@@ -915,10 +913,7 @@ public class maincontrolgame : MonoBehaviour {
                     set_game(0, 8);
                     typeGames[0].GetComponent<match3>().StateGame = 3;
                     set_order();
-                    int bonusfriends;
-
-                    
-                    bonusfriends = typeGames[0].GetComponent<match3>().bonus_friends;
+                    int bonusfriends = typeGames[0].GetComponent<match3>().bonus_friends;
                     // bonus_friends from 1 to item_game.Length adds 3 to 5 of item bonus_friends-1
                     // (Random.Range with ints leaves out the upper bound) and shows sprite index
                     // bonus_friends+3. Any other value gives nothing but still plays the sound.
